@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// Registers itself so it is disabled while connecting, then starts multiplayer on release.
+/// </summary>
+public class MultiplayerBtnScript : RayCastGUIButtonScript
+{
+	private void Start()
+	{
+		MainMenuScript.INSTANCE.RegisterButton(this);
+	}
+	
+	public override void BU()
+	{
+		base.BU();
+		
+		GooglePlayServiceManagerScript.INSTANCE.StartMultiplayer();
+	}
+}

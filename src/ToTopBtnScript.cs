@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// Registers itself for disabling while connecting; on release, returns to the top screen.
+/// </summary>
+public class ToTopBtnScript : RayCastGUIButtonScript
+{	
+	private void Start()
+	{
+		MainMenuScript.INSTANCE.RegisterButton(this);
+	}
+	
+	public override void BU()
+	{
+		base.BU();
+		
+		MainMenuScript.INSTANCE.GoTopMenu();
+	}
+}
