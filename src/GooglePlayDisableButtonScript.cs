@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Button handler that turns Google Play online play off through the assigned manager.
+/// Button handler that turns Google Play online play off through the manager kept across levels;
+/// the level's own copy is destroyed on a return to the menu.
 /// </summary>
 public class GooglePlayDisableButtonScript : MonoBehaviour {
 
@@ -9,6 +10,6 @@ public GooglePlayServiceManagerScript main;
 	
 	public void BU()
 	{
-		main.DisableGooglePlay();
+		GooglePlayServiceManagerScript.INSTANCE.DisableGooglePlay();
 	}
 }

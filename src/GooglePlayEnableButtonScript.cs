@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Button handler that turns Google Play online play on through the assigned manager.
+/// Button handler that turns Google Play online play on through the manager kept across levels;
+/// the level's own copy is destroyed on a return to the menu.
 /// </summary>
 public class GooglePlayEnableButtonScript : MonoBehaviour {
 
@@ -9,6 +10,6 @@ public class GooglePlayEnableButtonScript : MonoBehaviour {
 	
 	public void BU()
 	{
-		main.EnableGooglePlay();
+		GooglePlayServiceManagerScript.INSTANCE.EnableGooglePlay();
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using UnityEngine;
+using Random = UnityEngine.Random;
 
 /// <summary>
 /// Drives the main menu: a camera state machine between six screens, one spotlight per screen,
@@ -139,6 +140,8 @@ public class MainMenuScript : MonoBehaviour
 		{
 			GoogleAdMobBannerScript.INSTANCE.Hide();
 		}
+		
+		this.OfflineHighScoreText.text = "High Score: " + GameManager.GetInstance().GetOfflineHighScore();
 		
 		// Clears crying state and tears at scene start.
 		this.TomatoCheerUp();

@@ -271,13 +271,13 @@ public class SceneManagerScript : MonoBehaviour
                 {
                     // Cabbages rise from 4 at 20 seconds by one every 5 seconds, capped at 8; e.g.
                     // at 32 seconds: 4 + floor(12/5) = 6.
-                    TObjectManagerScript.INSTANCE.GoalCounts[(int)TObjectScript.TTypeE.Cabbage] = Mathf.Min(8, 4 + Mathf.FloorToInt((this.GameTime - 20f) / 5f));
+                    TObjectManagerScript.INSTANCE.GoalCounts[(int)TObjectScript.TObjectTypeE.Cabbage] = Mathf.Min(8, 4 + Mathf.FloorToInt((this.GameTime - 20f) / 5f));
                 }
                 if (this.GameTime >= 40)
                 {
                     // Potatoes rise from 2 at 40 seconds by one every 10 seconds, capped at 5;
                     // e.g. at 65 seconds: 2 + floor(25/10) = 4.
-                    TObjectManagerScript.INSTANCE.GoalCounts[(int)TObjectScript.TTypeE.Potato] = Mathf.Min(5, 2 + Mathf.FloorToInt((this.GameTime - 40f) / 10f));
+                    TObjectManagerScript.INSTANCE.GoalCounts[(int)TObjectScript.TObjectTypeE.Potato] = Mathf.Min(5, 2 + Mathf.FloorToInt((this.GameTime - 40f) / 10f));
                 }
                 break;
 
@@ -396,6 +396,11 @@ public class SceneManagerScript : MonoBehaviour
 
     public void Pause()
     {
+        // Only a round in play can be paused; Unpause counts back into it.
+        if (this.State != SceneStateE.Play)
+            return;
+        this.State = SceneStateE.Paused;
+        Time.timeScale = 0f;
     }
 
     public void Unpause()
@@ -538,26 +543,26 @@ public class SceneManagerScript : MonoBehaviour
         {
             // Offline starts with ten tomatoes; the server starts with five tomatoes and two
             // cabbages; clients spawn nothing themselves and receive spawns from the server.
-            TObjectManagerScript.INSTANCE.GoalCounts[(int)TObjectScript.TTypeE.Tomato] = 10;
-            TObjectManagerScript.INSTANCE.GoalCounts[(int)TObjectScript.TTypeE.Potato] = 0;
-            TObjectManagerScript.INSTANCE.GoalCounts[(int)TObjectScript.TTypeE.Eggplant] = 0;
-            TObjectManagerScript.INSTANCE.GoalCounts[(int)TObjectScript.TTypeE.Cabbage] = 0;
+            TObjectManagerScript.INSTANCE.GoalCounts[(int)TObjectScript.TObjectTypeE.Tomato] = 10;
+            TObjectManagerScript.INSTANCE.GoalCounts[(int)TObjectScript.TObjectTypeE.Potato] = 0;
+            TObjectManagerScript.INSTANCE.GoalCounts[(int)TObjectScript.TObjectTypeE.Eggplant] = 0;
+            TObjectManagerScript.INSTANCE.GoalCounts[(int)TObjectScript.TObjectTypeE.Cabbage] = 0;
             GameScoreDisplayObj.SetActive(true);
         }
         else if (GeneralNetworkManagerScript.INSTANCE.PeerType == NetworkPeerType.Server)
         {
-            TObjectManagerScript.INSTANCE.GoalCounts[(int)TObjectScript.TTypeE.Tomato] = 5;
-            TObjectManagerScript.INSTANCE.GoalCounts[(int)TObjectScript.TTypeE.Potato] = 0;
-            TObjectManagerScript.INSTANCE.GoalCounts[(int)TObjectScript.TTypeE.Eggplant] = 0;
-            TObjectManagerScript.INSTANCE.GoalCounts[(int)TObjectScript.TTypeE.Cabbage] = 2;
+            TObjectManagerScript.INSTANCE.GoalCounts[(int)TObjectScript.TObjectTypeE.Tomato] = 5;
+            TObjectManagerScript.INSTANCE.GoalCounts[(int)TObjectScript.TObjectTypeE.Potato] = 0;
+            TObjectManagerScript.INSTANCE.GoalCounts[(int)TObjectScript.TObjectTypeE.Eggplant] = 0;
+            TObjectManagerScript.INSTANCE.GoalCounts[(int)TObjectScript.TObjectTypeE.Cabbage] = 2;
             GameScoreDisplayObj.SetActive(false);
         }
         else
         {
-            TObjectManagerScript.INSTANCE.GoalCounts[(int)TObjectScript.TTypeE.Tomato] = 0;
-            TObjectManagerScript.INSTANCE.GoalCounts[(int)TObjectScript.TTypeE.Potato] = 0;
-            TObjectManagerScript.INSTANCE.GoalCounts[(int)TObjectScript.TTypeE.Eggplant] = 0;
-            TObjectManagerScript.INSTANCE.GoalCounts[(int)TObjectScript.TTypeE.Cabbage] = 0;
+            TObjectManagerScript.INSTANCE.GoalCounts[(int)TObjectScript.TObjectTypeE.Tomato] = 0;
+            TObjectManagerScript.INSTANCE.GoalCounts[(int)TObjectScript.TObjectTypeE.Potato] = 0;
+            TObjectManagerScript.INSTANCE.GoalCounts[(int)TObjectScript.TObjectTypeE.Eggplant] = 0;
+            TObjectManagerScript.INSTANCE.GoalCounts[(int)TObjectScript.TObjectTypeE.Cabbage] = 0;
             GameScoreDisplayObj.SetActive(false);
         }
 

@@ -19,7 +19,7 @@ public class TObjectManagerScript : MonoBehaviour
     protected TObjectScript[] eggplantPool;
     protected TObjectScript[] cabbagePool;
     /// <summary>
-    /// Indexed by the TTypeE value cast to int; both arrays have _types slots.
+    /// Indexed by the TObjectTypeE value cast to int; both arrays have _types slots.
     /// </summary>
     public int[] GoalCounts = new int[_types];
     public int[] CurCounts = new int[_types];
@@ -121,13 +121,13 @@ public class TObjectManagerScript : MonoBehaviour
     {
         switch (type)
         {
-            case (int)TObjectScript.TTypeE.Tomato:
+            case (int)TObjectScript.TObjectTypeE.Tomato:
                 return PoolTomato();
-            case (int)TObjectScript.TTypeE.Potato:
+            case (int)TObjectScript.TObjectTypeE.Potato:
                 return PoolPotato();
-            case (int)TObjectScript.TTypeE.Eggplant:
+            case (int)TObjectScript.TObjectTypeE.Eggplant:
                 return null;
-            case (int)TObjectScript.TTypeE.Cabbage:
+            case (int)TObjectScript.TObjectTypeE.Cabbage:
                 return PoolCabbage();
         }
         return null;
@@ -139,34 +139,34 @@ public class TObjectManagerScript : MonoBehaviour
 
         // Round-robin search starting after the last used slot; if every slot is active after a
         // full lap, an active object is returned and reused.
-        this.lastIndex[(int)TObjectScript.TTypeE.Tomato] = (this.lastIndex[(int)TObjectScript.TTypeE.Tomato] + 1) % _tomatoPoolSize;
-        while (this.tomatoPool[this.lastIndex[(int)TObjectScript.TTypeE.Tomato]].State == TObjectScript.ObjectStatesE.Active)
+        this.lastIndex[(int)TObjectScript.TObjectTypeE.Tomato] = (this.lastIndex[(int)TObjectScript.TObjectTypeE.Tomato] + 1) % _tomatoPoolSize;
+        while (this.tomatoPool[this.lastIndex[(int)TObjectScript.TObjectTypeE.Tomato]].State == TObjectScript.ObjectStatesE.Active)
         {
-            this.lastIndex[(int)TObjectScript.TTypeE.Tomato] = (this.lastIndex[(int)TObjectScript.TTypeE.Tomato] + 1) % _tomatoPoolSize;
+            this.lastIndex[(int)TObjectScript.TObjectTypeE.Tomato] = (this.lastIndex[(int)TObjectScript.TObjectTypeE.Tomato] + 1) % _tomatoPoolSize;
             failedTimes++;
             if (failedTimes >= _tomatoPoolSize)
             {
-                return this.tomatoPool[this.lastIndex[(int)TObjectScript.TTypeE.Tomato]];
+                return this.tomatoPool[this.lastIndex[(int)TObjectScript.TObjectTypeE.Tomato]];
             }
         }
-        return this.tomatoPool[this.lastIndex[(int)TObjectScript.TTypeE.Tomato]];
+        return this.tomatoPool[this.lastIndex[(int)TObjectScript.TObjectTypeE.Tomato]];
     }
 
     public TObjectScript PoolPotato()
     {
         int failedTimes = 0;
 
-        lastIndex[(int)TObjectScript.TTypeE.Potato] = (this.lastIndex[(int)TObjectScript.TTypeE.Potato] + 1) % _potatoPoolSize;
-        while (this.potatoPool[this.lastIndex[(int)TObjectScript.TTypeE.Potato]].State == TObjectScript.ObjectStatesE.Active)
+        lastIndex[(int)TObjectScript.TObjectTypeE.Potato] = (this.lastIndex[(int)TObjectScript.TObjectTypeE.Potato] + 1) % _potatoPoolSize;
+        while (this.potatoPool[this.lastIndex[(int)TObjectScript.TObjectTypeE.Potato]].State == TObjectScript.ObjectStatesE.Active)
         {
-            this.lastIndex[(int)TObjectScript.TTypeE.Potato] = (this.lastIndex[(int)TObjectScript.TTypeE.Potato] + 1) % _potatoPoolSize;
+            this.lastIndex[(int)TObjectScript.TObjectTypeE.Potato] = (this.lastIndex[(int)TObjectScript.TObjectTypeE.Potato] + 1) % _potatoPoolSize;
             failedTimes++;
             if (failedTimes >= _potatoPoolSize)
             {
-                return this.potatoPool[this.lastIndex[(int)TObjectScript.TTypeE.Potato]];
+                return this.potatoPool[this.lastIndex[(int)TObjectScript.TObjectTypeE.Potato]];
             }
         }
-        return this.potatoPool[this.lastIndex[(int)TObjectScript.TTypeE.Potato]];
+        return this.potatoPool[this.lastIndex[(int)TObjectScript.TObjectTypeE.Potato]];
     }
 
     public TObjectScript PoolEggplant()
@@ -174,34 +174,34 @@ public class TObjectManagerScript : MonoBehaviour
         int num = _eggplantPoolSize;
         int failedTimes = 0;
 
-        lastIndex[(int)TObjectScript.TTypeE.Eggplant] = (this.lastIndex[(int)TObjectScript.TTypeE.Eggplant] + 1) % num;
-        while (this.eggplantPool[this.lastIndex[(int)TObjectScript.TTypeE.Eggplant]].State == TObjectScript.ObjectStatesE.Active)
+        lastIndex[(int)TObjectScript.TObjectTypeE.Eggplant] = (this.lastIndex[(int)TObjectScript.TObjectTypeE.Eggplant] + 1) % num;
+        while (this.eggplantPool[this.lastIndex[(int)TObjectScript.TObjectTypeE.Eggplant]].State == TObjectScript.ObjectStatesE.Active)
         {
-            this.lastIndex[(int)TObjectScript.TTypeE.Eggplant] = (this.lastIndex[(int)TObjectScript.TTypeE.Eggplant] + 1) % num;
+            this.lastIndex[(int)TObjectScript.TObjectTypeE.Eggplant] = (this.lastIndex[(int)TObjectScript.TObjectTypeE.Eggplant] + 1) % num;
             failedTimes++;
             if (failedTimes >= _eggplantPoolSize)
             {
-                return this.eggplantPool[this.lastIndex[(int)TObjectScript.TTypeE.Eggplant]];
+                return this.eggplantPool[this.lastIndex[(int)TObjectScript.TObjectTypeE.Eggplant]];
             }
         }
-        return this.eggplantPool[this.lastIndex[(int)TObjectScript.TTypeE.Eggplant]];
+        return this.eggplantPool[this.lastIndex[(int)TObjectScript.TObjectTypeE.Eggplant]];
     }
 
     public TObjectScript PoolCabbage()
     {
         int failedTimes = 0;
 
-        this.lastIndex[(int)TObjectScript.TTypeE.Cabbage] = (this.lastIndex[(int)TObjectScript.TTypeE.Cabbage] + 1) % _cabbagePoolSize;
-        while (this.cabbagePool[this.lastIndex[(int)TObjectScript.TTypeE.Cabbage]].State == TObjectScript.ObjectStatesE.Active)
+        this.lastIndex[(int)TObjectScript.TObjectTypeE.Cabbage] = (this.lastIndex[(int)TObjectScript.TObjectTypeE.Cabbage] + 1) % _cabbagePoolSize;
+        while (this.cabbagePool[this.lastIndex[(int)TObjectScript.TObjectTypeE.Cabbage]].State == TObjectScript.ObjectStatesE.Active)
         {
-            this.lastIndex[(int)TObjectScript.TTypeE.Cabbage] = (this.lastIndex[(int)TObjectScript.TTypeE.Cabbage] + 1) % _cabbagePoolSize;
+            this.lastIndex[(int)TObjectScript.TObjectTypeE.Cabbage] = (this.lastIndex[(int)TObjectScript.TObjectTypeE.Cabbage] + 1) % _cabbagePoolSize;
             failedTimes++;
             if (failedTimes >= _cabbagePoolSize)
             {
-                return this.cabbagePool[this.lastIndex[(int)TObjectScript.TTypeE.Cabbage]];
+                return this.cabbagePool[this.lastIndex[(int)TObjectScript.TObjectTypeE.Cabbage]];
             }
         }
-        return this.cabbagePool[this.lastIndex[(int)TObjectScript.TTypeE.Cabbage]];
+        return this.cabbagePool[this.lastIndex[(int)TObjectScript.TObjectTypeE.Cabbage]];
     }
 
     public void ResetAll()

@@ -193,8 +193,7 @@ public class TObjectScript : MonoBehaviour
 	{
 		models[curModel].SetActive(false);
 		
-		// Range with int arguments excludes the upper bound, so the value runs from 0 to Length-2.
-		curModel = Random.Range(0, models.Length-1);
+		curModel = Random.Range(0, models.Length);
 		
 		models[curModel].SetActive(true);
 	}
