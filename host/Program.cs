@@ -147,7 +147,10 @@ public static class Program {
 				if (!r.enabled || !Seen(cam, r.transform)) continue;
 				Vector3 p = r.transform.position;
 				sb.Append("sprite ").Append(r.name).Append(' ').Append(Name(r.sharedMaterial == null ? null : r.sharedMaterial.mainTexture))
-					.Append(" at (").Append(F(p.x)).Append(", ").Append(F(p.y)).Append(", ").Append(F(p.z)).Append(")\n");
+					.Append(" at (").Append(F(p.x)).Append(", ").Append(F(p.y)).Append(", ").Append(F(p.z)).Append(")");
+				Animator anim = r.GetComponent<Animator>();
+				if (anim != null && anim.LastTrigger != null) sb.Append(" trigger ").Append(anim.LastTrigger);
+				sb.Append('\n');
 			}
 		}
 		foreach (Light l in Object.FindObjectsOfType(typeof(Light)))

@@ -45,11 +45,12 @@ namespace GooglePlayGames
 
 		public bool IsAuthenticated() { return signedIn; }
 
-		public void Authenticate(Action<bool> callback) {
-			float due = Time.time + _signInTime;
+		public void Authenticate(Action<bool> callback) { SignIn(Time.time + _signInTime, callback); }
+
+		void SignIn(float due, Action<bool> callback) {
 			Post(() => {
 				if (Time.time < due) {
-					Authenticate(callback);
+					SignIn(due, callback);
 					return;
 				}
 				signedIn = Online;
