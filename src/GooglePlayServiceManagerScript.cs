@@ -182,6 +182,7 @@ public class GooglePlayServiceManagerScript : MonoBehaviour, RealTimeMultiplayer
 	public void DisableGooglePlay() {
 		if(Social.Active is PlayGamesPlatform && ((PlayGamesPlatform)Social.Active).IsAuthenticated())
 			((PlayGamesPlatform)Social.Active).SignOut();
+		State = ServiceState.Disabled;
 
 		PlayerPrefs.SetInt("UseGooglePlay", (int)ServiceState.Disabled);
 		PlayerPrefs.Save();

@@ -1,0 +1,54 @@
+using System.IO;
+using Xunit;
+
+/// <summary>
+/// Job 10: Google Play opt in or out, sign-in, leaderboard and achievements, through the program.
+/// </summary>
+public class GooglePlayJobTests
+{
+	static readonly string toThird = "wait 2.6\ntap TopToThirdButton\nwait 1";
+	static readonly string loseARound = "tap TopToSecondButton\nwait 1\ntap SurvivalButton\nwait 4.3\ntilt 1 -0.2\nwait 4\ntilt 0 -0.2";
+
+	[Fact]
+	public void OptingInSignsInWithTheButtonsDisabledMeanwhileAndTheLeaderboardShowsTheSubmittedScore()
+	{
+		using (var game = new GameProcess(GameProcess.Prefs("OfflineHigh\ti\t345")))
+		{
+			Assert.Contains("Use Google Play Service?", game.Show(toThird, "tap LeaderboardButton", "wait 0.3"));
+			Assert.Contains("sprite ThirdToTopButtonDisabled", game.Show("tap MessageRightButton"));
+			Assert.Contains("sprite ThirdToTopButtonUp", game.Show("wait 1"));
+			Assert.Contains("overlay Leaderboard has no scores", game.Show("tap LeaderboardButton"));
+
+			game.Show("tap ThirdToTopButton", "tap ThirdToTopButton", "wait 1");
+			Assert.Contains("High score submitted!", game.Show(loseARound, "tap SubmitHighScoreButton", "wait 0.3"));
+			game.Show("tap MessageMiddleButton", "wait 0.3", "tap MenuButton", "wait 1");
+			Assert.Contains("overlay Leaderboard YOUR_LEADERBOARD_ID: Player 345", game.Show("tap TopToThirdButton", "wait 1", "tap LeaderboardButton"));
+		}
+	}
+
+	[Fact]
+	public void OptedInItSignsInByItselfAndTheAchievementsShowTheRubAndTheFiftiethEncore()
+	{
+		using (var game = new GameProcess(GameProcess.Prefs("UseGooglePlay\ti\t2", "Encored\ti\t49")))
+		{
+			game.Show("wait 2.6", "rub MascotHead 5.7");
+			game.Show(loseARound, "tap EncoreButton", "wait 4.5", "tilt 1 -0.2", "wait 4", "tilt 0 -0.2", "tap MenuButton", "wait 1");
+			string overlay = game.Show("tap TopToThirdButton", "wait 1", "tap AchievementsButton");
+			Assert.Contains("overlay Achievements of Player:", overlay);
+			Assert.Contains("YOUR_ACHIEVEMENT_2_ID", overlay);
+			Assert.Contains("YOUR_ACHIEVEMENT_4_ID", overlay);
+		}
+	}
+
+	[Fact]
+	public void OffSignsOutAndStaysOffAndOfflineTheButtonsSayNoInternet()
+	{
+		string prefs = GameProcess.Prefs("UseGooglePlay\ti\t2");
+		using (var game = new GameProcess(prefs))
+			Assert.Contains("Use Google Play Service?", game.Show(toThird, "tap GooglePlayOffButton", "tap LeaderboardButton", "wait 1"));
+		using (var again = new GameProcess(prefs))
+			Assert.Contains("Use Google Play Service?", again.Show(toThird, "tap AchievementsButton", "wait 1"));
+		using (var offline = new GameProcess(GameProcess.Prefs("UseGooglePlay\ti\t2"), "GAME_OFFLINE=1"))
+			Assert.Contains("No internet access detected, try again later", offline.Show(toThird, "tap LeaderboardButton", "wait 0.3"));
+	}
+}
