@@ -3,7 +3,7 @@ using Xunit;
 public class StartTests
 {
 	[Fact]
-	public void SplashThenTopScreenWithTheHighScoreAndATapDuringTheSplashDoesNothing()
+	public void SplashThenTopScreenWithTheHighScoreThenTheLoadingScreenAndATapDuringTheSplashDoesNothing()
 	{
 		using (var game = new GameProcess(GameProcess.Prefs("OfflineHigh\ti\t120")))
 		{
@@ -17,6 +17,11 @@ public class StartTests
 			Assert.Contains("text OfflineHighScoreText: High Score: 120", top);
 			Assert.Contains("light TopSpotLight", top);
 			Assert.DoesNotContain("SurvivalButton", top);
+			Assert.DoesNotContain("banner shown", top);
+
+			string loading = game.Show("tap TopToSecondButton", "wait 1", "tap SurvivalButton");
+			Assert.Contains("gui GUITextures/loading_01", loading);
+			Assert.DoesNotContain("loading_01", game.Show("wait 0.1"));
 			Assert.Equal("", game.Errors.Trim());
 		}
 	}
