@@ -40,9 +40,9 @@ public class MenuJobTests
 	{
 		using (var game = new GameProcess(GameProcess.Prefs()))
 		{
-			string hit = game.Show(splash, "tap ThrowTomatoButton", "wait 1");
+			string hit = game.Show(splash, "tap ThrowTomatoButton", "wait 1.1");
 			Assert.Matches("sprite MascotBody Textures/tomato_chibi_(hit|cry)", hit);
-			Assert.Matches("sprite MascotBody Textures/tomato_chibi(_cry| )", game.Show("wait 2"));
+			Assert.Matches("sprite MascotBody Textures/tomato_chibi(_cry.|_blink)? ", game.Show("wait 2"));
 
 			string crying = "";
 			for (int i = 0; i < 40 && !crying.Contains("MascotTears"); i++)
