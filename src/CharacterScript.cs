@@ -47,8 +47,9 @@ public class CharacterScript : MonoBehaviour
 				displayText.gameObject.SetActive(false);
 		}
 		
-		// Only this device's tomato is judged here, once; the other peer reports its own death.
-		if (SceneManagerScript.INSTANCE.State == SceneManagerScript.SceneStateE.Play && !Lost && lights.Count == 0 && IsLocal())
+		// Only this device's tomato is judged here, every frame it stands in no light, so that the
+		// death reaches a host whose round starts later; the other peer reports its own death.
+		if (SceneManagerScript.INSTANCE.State == SceneManagerScript.SceneStateE.Play && lights.Count == 0 && IsLocal())
 			SceneManagerScript.INSTANCE.TomatoLost(this);
 	}
 	
