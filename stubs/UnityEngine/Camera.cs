@@ -15,7 +15,7 @@ namespace UnityEngine
 			get
 			{
 				foreach (Camera c in Object.FindObjectsOfType(typeof(Camera)))
-					if (c.enabled && c.gameObject.activeInHierarchy && c.tag == "MainCamera") return c;
+					if (c.enabled && c.gameObject.activeInHierarchy && c.gameObject.tag == "MainCamera") return c;
 				return null;
 			}
 		}

@@ -21,14 +21,12 @@ namespace UnityEngine
 	{
 		public Texture mainTexture;
 		public Vector2 mainTextureOffset;
-		public Color color = Color.white;
 		public Material() { }
 		public Material(Material source)
 		{
 			name = source.name;
 			mainTexture = source.mainTexture;
 			mainTextureOffset = source.mainTextureOffset;
-			color = source.color;
 		}
 	}
 
@@ -55,7 +53,7 @@ namespace UnityEngine
 
 	public class Light : Behaviour
 	{
-		public float spotAngle = 30, intensity = 1;
+		public float spotAngle = 30;
 		public Texture cookie;
 	}
 
@@ -67,11 +65,11 @@ namespace UnityEngine
 		float startTime;
 		// A system that does not loop stops by itself once its duration has passed.
 		public bool isPlaying { get { return playing && (loop || Time.time - startTime < duration); } }
-		public void Play(bool withChildren = true) { Set(true, withChildren); }
-		public void Stop(bool withChildren = true) { Set(false, withChildren); }
-		void Set(bool play, bool withChildren)
+		public void Play() { Set(true); }
+		public void Stop() { Set(false); }
+		void Set(bool play)
 		{
-			if (withChildren) foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>()) { p.playing = play; p.startTime = Time.time; }
+			foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>()) { p.playing = play; p.startTime = Time.time; }
 			playing = play;
 			startTime = Time.time;
 		}
@@ -90,11 +88,10 @@ namespace UnityEngine
 		public AudioClip clip;
 		public bool loop;
 		public bool isPlaying { get; private set; }
-		/// <summary>The clip of the last PlayOneShot (not Unity API; read by the host).</summary>
-		public AudioClip LastOneShot { get; private set; }
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
-		public void PlayOneShot(AudioClip clip) { LastOneShot = clip; }
+		/// <summary>Nothing is heard here, and a one-shot leaves no state that the game reads.</summary>
+		public void PlayOneShot(AudioClip clip) { }
 	}
 
 	public class TextMesh : Component

@@ -24,7 +24,6 @@ namespace UnityEngine
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 		public static bool operator ==(Object a, Object b) { return IsNull(a) ? IsNull(b) : !IsNull(b) && ReferenceEquals(a, b); }
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public static implicit operator bool(Object o) { return !IsNull(o); }
 		public override bool Equals(object other) { return other is Object o ? this == o : other == null && destroyed; }
 		public override int GetHashCode() { return base.GetHashCode(); }
 
@@ -138,7 +137,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -166,13 +164,12 @@ namespace UnityEngine
 		}
 
 		/// <summary>At run time a new script on an active scene object gets Awake at once.</summary>
-		public Component AddComponent(Type type)
+		public T AddComponent<T>() where T : Component
 		{
-			Component c = Attach((Component)Activator.CreateInstance(type, true));
+			T c = (T)Attach((Component)Activator.CreateInstance(typeof(T), true));
 			if (c is MonoBehaviour mb && !Engine.building) Engine.AwakeScripts(this, mb);
 			return c;
 		}
-		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
 		public Component GetComponent(Type type)
 		{
@@ -181,30 +178,17 @@ namespace UnityEngine
 		}
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
 
-		/// <summary>Depth first over this object and its children; only active objects unless includeInactive.</summary>
-		internal void Collect(Type type, List<Component> found, bool includeInactive, bool firstOnly)
+		/// <summary>Depth first over this object and its children; only active objects.</summary>
+		internal void Collect(Type type, List<Component> found, bool firstOnly)
 		{
-			if (!includeInactive && !activeInHierarchy) return;
+			if (!activeInHierarchy) return;
 			foreach (Component c in components)
 				if (type.IsInstanceOfType(c)) { found.Add(c); if (firstOnly) return; }
 			foreach (Transform child in transform.children.ToArray())
 			{
-				child.gameObject.Collect(type, found, includeInactive, firstOnly);
+				child.gameObject.Collect(type, found, firstOnly);
 				if (firstOnly && found.Count > 0) return;
 			}
-		}
-		public Component GetComponentInChildren(Type type)
-		{
-			var found = new List<Component>();
-			Collect(type, found, false, true);
-			return found.Count > 0 ? found[0] : null;
-		}
-		public T GetComponentInChildren<T>() where T : Component { return (T)GetComponentInChildren(typeof(T)); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component
-		{
-			var found = new List<Component>();
-			Collect(typeof(T), found, includeInactive, false);
-			return found.ConvertAll(c => (T)c).ToArray();
 		}
 
 		/// <summary>Calls the method (any visibility, no or one parameter) on every enabled script of this active object.</summary>
@@ -233,13 +217,22 @@ namespace UnityEngine
 		public Rigidbody rigidbody => GetComponent<Rigidbody>();
 		public Collider collider => GetComponent<Collider>();
 		public Renderer renderer => GetComponent<Renderer>();
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
-		public Component GetComponentInChildren(Type type) { return gameObject.GetComponentInChildren(type); }
-		public T GetComponentInChildren<T>() where T : Component { return gameObject.GetComponentInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component { return gameObject.GetComponentsInChildren<T>(includeInactive); }
+		public Component GetComponentInChildren(Type type)
+		{
+			var found = new List<Component>();
+			gameObject.Collect(type, found, true);
+			return found.Count > 0 ? found[0] : null;
+		}
+		public T GetComponentInChildren<T>() where T : Component { return (T)GetComponentInChildren(typeof(T)); }
+		public T[] GetComponentsInChildren<T>() where T : Component
+		{
+			var found = new List<Component>();
+			gameObject.Collect(typeof(T), found, false);
+			return found.ConvertAll(c => (T)c).ToArray();
+		}
 	}
 
 	public class Behaviour : Component

@@ -8,14 +8,11 @@ namespace UnityEngine
 	{
 		public Vector3 origin, direction;
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-		public Vector3 GetPoint(float distance) => origin + direction * distance;
 	}
 
 	public struct RaycastHit
 	{
 		public Collider collider { get; internal set; }
-		public Vector3 point { get; internal set; }
-		public float distance { get; internal set; }
 		/// <summary>The transform of the collider's rigidbody if it has one, else of the collider.</summary>
 		public Transform transform { get { Rigidbody rb = collider == null ? null : collider.attachedRigidbody; return rb != null ? rb.transform : collider == null ? null : collider.transform; } }
 	}
@@ -28,8 +25,8 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
-		public float mass = 1, drag;
-		public bool isKinematic, useGravity = true;
+		public float mass = 1;
+		public bool isKinematic;
 		[NonSerialized] internal Vector3 force;
 		/// <summary>Adds a force (Force mode) for the next physics step.</summary>
 		public void AddForce(Vector3 force) { this.force += force; }
@@ -54,7 +51,7 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 center = Vector3.zero, size = Vector3.one;
+		public Vector3 size = Vector3.one;
 	}
 
 	public static class Physics
@@ -66,9 +63,9 @@ namespace UnityEngine
 		static void LocalBox(Collider c, out Vector3 min, out Vector3 max)
 		{
 			BoxCollider b = c as BoxCollider;
-			Vector3 center = b != null ? b.center : Vector3.zero, half = (b != null ? b.size : Vector3.one) * 0.5f;
-			min = center - half;
-			max = center + half;
+			Vector3 half = (b != null ? b.size : Vector3.one) * 0.5f;
+			min = -half;
+			max = half;
 		}
 
 		static (Vector3 min, Vector3 max) WorldBox(Collider c)
@@ -99,7 +96,6 @@ namespace UnityEngine
 				if (!rb.isKinematic)
 				{
 					rb.velocity += rb.force / rb.mass * dt;
-					rb.velocity *= Mathf.Clamp01(1 - rb.drag * dt);
 					rb.transform.position += rb.velocity * dt;
 				}
 				rb.force = Vector3.zero;
@@ -135,13 +131,11 @@ namespace UnityEngine
 				}
 		}
 
-		public static bool Raycast(Ray ray, out RaycastHit hit) => Raycast(ray, out hit, float.PositiveInfinity);
-
 		/// <summary>The nearest enabled collider of an active object along the ray (triggers too; not one the ray starts in).</summary>
-		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance)
+		public static bool Raycast(Ray ray, out RaycastHit hit)
 		{
 			hit = new RaycastHit();
-			float best = maxDistance;
+			float best = float.PositiveInfinity;
 			bool found = false;
 			foreach (Collider c in Object.FindObjectsOfType(typeof(Collider)))
 			{
@@ -164,7 +158,7 @@ namespace UnityEngine
 				if (near > far || near < 0 || near > best) continue;
 				best = near;
 				found = true;
-				hit = new RaycastHit { collider = c, point = ray.GetPoint(near), distance = near };
+				hit = new RaycastHit { collider = c };
 			}
 			return found;
 		}

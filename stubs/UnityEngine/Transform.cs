@@ -34,8 +34,6 @@ namespace UnityEngine
 		public Vector3 lossyScale => parentT == null ? localScl : Vector3.Scale(parentT.lossyScale, localScl);
 
 		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
-		public Vector3 up => rotation * Vector3.up;
-		public Vector3 right => rotation * Vector3.right;
 
 		/// <summary>Setting the parent keeps the world position, rotation and scale; the active state follows the new parent.</summary>
 		public Transform parent
@@ -76,13 +74,7 @@ namespace UnityEngine
 			return t;
 		}
 
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; t != null; t = t.parentT) if (ReferenceEquals(t, parent)) return true;
-			return false;
-		}
-
-		public void Rotate(Vector3 eulerAngles, Space relativeTo = Space.Self)
+		public void Rotate(Vector3 eulerAngles, Space relativeTo)
 		{
 			Quaternion q = Quaternion.Euler(eulerAngles);
 			if (relativeTo == Space.Self) localRot = localRot * q;
@@ -100,9 +92,6 @@ namespace UnityEngine
 			Vector3 v = parentT == null ? position : parentT.InverseTransformPoint(position);
 			return Divide(Quaternion.Inverse(localRot) * (v - localPos), localScl);
 		}
-
-		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
-		public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
 
 		static Vector3 Divide(Vector3 a, Vector3 b)
 		{
