@@ -26,6 +26,9 @@ public sealed class GameProcess : IDisposable
 			RedirectStandardError = true,
 			UseShellExecute = false,
 		};
+		// The in-process tests may be changing this process's own settings meanwhile.
+		foreach (string own in new[] { "GAME_OFFLINE", "GAME_ROOM_SERVER", "GAME_PLAYER_NAME" })
+			start.Environment.Remove(own);
 		start.Environment["GAME_PREFS_FILE"] = prefs;
 		foreach (string setting in env)
 			start.Environment[setting.Substring(0, setting.IndexOf('='))] = setting.Substring(setting.IndexOf('=') + 1);
