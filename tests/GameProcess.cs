@@ -60,6 +60,18 @@ public sealed class GameProcess : IDisposable
 		return screen.ToString();
 	}
 
+	/// <summary>
+	/// Runs the commands and `show` again, at most 20 times, until the screen holds the text; returns the last
+	/// screen. For a round's end, which the lights' wandering makes come sooner or later.
+	/// </summary>
+	public string ShowUntil(string text, params string[] commands)
+	{
+		string screen = Show(commands);
+		for (int i = 1; i < 20 && !screen.Contains(text); i++)
+			screen = Show(commands);
+		return screen;
+	}
+
 	/// <summary>What the game wrote to standard error (Debug.Log, exceptions).</summary>
 	public string Errors
 	{

@@ -32,7 +32,9 @@ public class GooglePlayJobTests
 		using (var game = new GameProcess(GameProcess.Prefs("UseGooglePlay\ti\t2", "Encored\ti\t49")))
 		{
 			game.Show("wait 2.6", "rub MascotHead 5.7");
-			game.Show(loseARound, "tap EncoreButton", "wait 4.5", "tilt 1 -0.2", "wait 4", "tilt 0 -0.2", "tap MenuButton", "wait 1");
+			game.Show(loseARound, "tap EncoreButton", "wait 4.5", "tilt 1 -0.2");
+			game.ShowUntil("ScoreTitle", "wait 0.5");
+			game.Show("tilt 0 -0.2", "wait 1.5", "tap MenuButton", "wait 1");
 			string overlay = game.Show("tap TopToThirdButton", "wait 1", "tap AchievementsButton");
 			Assert.Contains("overlay Achievements of Player:", overlay);
 			Assert.Contains("YOUR_ACHIEVEMENT_2_ID", overlay);

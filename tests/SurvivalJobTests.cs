@@ -106,7 +106,8 @@ public class SurvivalJobTests
 			Assert.Contains("light SpotLight cookie Cookies/1", game.Show("wait 1"));
 			Assert.Contains("light SpotLight cookie Cookies/none", game.Show("wait 1"));
 
-			string menu = game.Show("tilt 1 -0.2", "wait 4", "tap MenuButton", "wait 1");
+			game.ShowUntil("ScoreTitle", "tilt 1 -0.2", "wait 0.5");
+			string menu = game.Show("wait 1.5", "tap MenuButton", "wait 1");
 			Assert.Contains("level MainMenu", menu);
 			Assert.Contains("text OfflineHighScoreText: High Score: 500", menu);
 			Assert.DoesNotContain("present_logo", menu);
