@@ -60,10 +60,10 @@ namespace UnityEngine
 	public class ParticleSystem : Component
 	{
 		public bool loop = true;
-		public float duration = 1;
+		const float duration = 1;
 		bool playing;
 		float startTime;
-		// A system that does not loop stops by itself once its duration has passed.
+		// A system that does not loop stops by itself once its duration of a second has passed.
 		public bool isPlaying { get { return playing && (loop || Time.time - startTime < duration); } }
 		public void Play() { Set(true); }
 		public void Stop() { Set(false); }
@@ -107,11 +107,11 @@ namespace UnityEngine
 	/// <summary>Has no clips: keeps the parameters it is given and always stays in Base.Idle.</summary>
 	public class Animator : Behaviour
 	{
-		[field: NonSerialized] public Dictionary<string, object> Parameters { get; } = new Dictionary<string, object>();
+		readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 		[field: NonSerialized] public string LastTrigger { get; private set; }
 		public void SetTrigger(string name) { LastTrigger = name; }
-		public void SetInteger(string name, int value) { Parameters[name] = value; }
-		public void SetBool(string name, bool value) { Parameters[name] = value; }
+		public void SetInteger(string name, int value) { parameters[name] = value; }
+		public void SetBool(string name, bool value) { parameters[name] = value; }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { nameHash = StringToHash("Base.Idle") };
 
 		/// <summary>CRC-32 of the UTF-8 name, as Unity computes it.</summary>
