@@ -7,7 +7,14 @@ using Xunit;
 public class GooglePlayJobTests
 {
 	static readonly string toThird = "wait 2.6\ntap TopToThirdButton\nwait 1";
-	static readonly string loseARound = "tap TopToSecondButton\nwait 1\ntap SurvivalButton\nwait 4.3\ntilt 1 -0.2\nwait 4\ntilt 0 -0.2";
+
+	/// <summary>From the menu's top screen, plays a round and loses it, then waits for the score board to settle.</summary>
+	static void LoseARound(GameProcess game)
+	{
+		game.Show("tap TopToSecondButton", "wait 1", "tap SurvivalButton", "wait 4.3", "tilt 1 -0.2");
+		game.ShowUntil("ScoreTitle", "wait 0.5");
+		game.Show("tilt 0 -0.2", "wait 1.5");
+	}
 
 	[Fact]
 	public void OptingInSignsInWithTheButtonsDisabledMeanwhileAndTheLeaderboardShowsTheSubmittedScore()
@@ -20,7 +27,8 @@ public class GooglePlayJobTests
 			Assert.Contains("overlay Leaderboard has no scores", game.Show("tap LeaderboardButton"));
 
 			game.Show("tap ThirdToTopButton", "tap ThirdToTopButton", "wait 1");
-			Assert.Contains("High score submitted!", game.Show(loseARound, "tap SubmitHighScoreButton", "wait 0.3"));
+			LoseARound(game);
+			Assert.Contains("High score submitted!", game.Show("tap SubmitHighScoreButton", "wait 0.3"));
 			game.Show("tap MessageMiddleButton", "wait 0.3", "tap MenuButton", "wait 1");
 			Assert.Contains("overlay Leaderboard YOUR_LEADERBOARD_ID: Player 345", game.Show("tap TopToThirdButton", "wait 1", "tap LeaderboardButton"));
 		}
@@ -32,7 +40,8 @@ public class GooglePlayJobTests
 		using (var game = new GameProcess(GameProcess.Prefs("UseGooglePlay\ti\t2", "Encored\ti\t49")))
 		{
 			game.Show("wait 2.6", "rub MascotHead 5.7");
-			game.Show(loseARound, "tap EncoreButton", "wait 4.5", "tilt 1 -0.2");
+			LoseARound(game);
+			game.Show("tap EncoreButton", "wait 4.5", "tilt 1 -0.2");
 			game.ShowUntil("ScoreTitle", "wait 0.5");
 			game.Show("tilt 0 -0.2", "wait 1.5", "tap MenuButton", "wait 1");
 			string overlay = game.Show("tap TopToThirdButton", "wait 1", "tap AchievementsButton");

@@ -64,7 +64,7 @@ public class SurvivalJobTests
 			float[] before = Pos(playing, "PlayerTomato");
 			Assert.True(Pos(game.Show("tilt 1 -0.2", "wait 0.2"), "PlayerTomato")[0] > before[0] + 1);
 
-			string board = game.Show("wait 3");
+			string board = game.ShowUntil("ScoreTitle", "wait 0.5");
 			Assert.Contains(Text(board, "ScoreTitle"), new[] { "Show's Over", "New Record!" });
 			int tomatoes = int.Parse(Text(board, "ScoreLine1").Replace("Tomatoes: ", ""));
 			int time = int.Parse(Text(board, "ScoreLine2").Replace("Time: ", ""));
@@ -88,12 +88,13 @@ public class SurvivalJobTests
 		using (var game = new GameProcess(GameProcess.Prefs("OfflineHigh\ti\t500")))
 		{
 			game.Show(toSurvival);
-			string board = game.Show("wait 3", "tilt 1 -0.2", "wait 4");
+			game.Show("wait 3", "tilt 1 -0.2");
+			string board = game.ShowUntil("ScoreTitle", "wait 0.5");
 			Assert.Equal("Show's Over", Text(board, "ScoreTitle"));
 			Assert.Equal("High Score: 500", Text(board, "ScoreLine4"));
 			Assert.Contains("banner shown", board);
 
-			string encore = game.Show("tilt 0 -0.2", "tap EncoreButton", "wait 0.3");
+			string encore = game.Show("tilt 0 -0.2", "wait 1.5", "tap EncoreButton", "wait 0.3");
 			Assert.Contains("light SpotLight cookie Cookies/3", encore);
 			Assert.DoesNotContain("banner shown", encore);
 			Assert.DoesNotContain("ScoreTitle", game.Show("wait 1"));
