@@ -70,6 +70,9 @@ public class BasicGUIManagerScript : MonoBehaviour {
 		
 		MiddleButton.SetText(textDisplay);
 		
+		// A timed label that this box replaces no longer hides it.
+		curTimer = 0;
+		
 		eventSender = sender;
 		eventResponse = response;
 		
@@ -96,6 +99,8 @@ public class BasicGUIManagerScript : MonoBehaviour {
 		MessageUnit.SendMessage("Go");
 		
 		MessageTextObject.text = message;
+		
+		curTimer = 0;
 		
 		// An empty label hides that button; DialogBox hides the middle button by default.
 		if (leftText != string.Empty) {
@@ -171,12 +176,18 @@ public class BasicGUIManagerScript : MonoBehaviour {
 	
 	public void HideLabel() {
 		
+		if (showingModel != null) {
+			Destroy(showingModel);
+			showingModel = null;
+		}
+		
 		showing = false;
 		
 		MessageUnit.SetActive(false);
 		
 		if (returnTo3D) {
 			RayCastInputManagerScript.INSTANCE.Use3DCamera();
+			returnTo3D = false;
 		}
 		
 		if (eventSender != null && eventResponse != string.Empty) {
@@ -196,6 +207,8 @@ public class BasicGUIManagerScript : MonoBehaviour {
 		MessageUnit.SendMessage("Go");
 		
 		MessageTextObject.text = string.Empty;
+		
+		curTimer = 0;
 		
 		if (leftButtonText == string.Empty) {
 			LeftButton.Hide();
@@ -263,6 +276,7 @@ public class BasicGUIManagerScript : MonoBehaviour {
 		
 		if (returnTo3D) {
 			RayCastInputManagerScript.INSTANCE.Use3DCamera();
+			returnTo3D = false;
 		}
 		
 		showing = false;
@@ -284,6 +298,7 @@ public class BasicGUIManagerScript : MonoBehaviour {
 		
 		if (returnTo3D) {
 			RayCastInputManagerScript.INSTANCE.Use3DCamera();
+			returnTo3D = false;
 		}
 		
 		showing = false;
@@ -305,6 +320,7 @@ public class BasicGUIManagerScript : MonoBehaviour {
 		
 		if (returnTo3D) {
 			RayCastInputManagerScript.INSTANCE.Use3DCamera();
+			returnTo3D = false;
 		}
 		
 		showing = false;

@@ -91,6 +91,41 @@ public class MenuRulesTests
 	}
 
 	[Fact]
+	public void ABoxTakesOverATimedLabelAndAHiddenModelAndGoesBackTo3DOnlyWhenOpenedFrom3D()
+	{
+		InProcess.Load("MainMenu");
+		BasicGUIManagerScript gui = BasicGUIManagerScript.INSTANCE;
+		RayCastInputManagerScript input = RayCastInputManagerScript.INSTANCE;
+		AnswerReceiver receiver = AnswerReceiver.Make();
+		gui.ShowLabel("Wait", receiver.gameObject, "Answer", 0.5f);
+		gui.MessageBox("Hello");
+		InProcess.Frames(0.6f);
+		Assert.True(gui.Showing);
+		Assert.Equal(-1, receiver.Got);
+		gui.MiddleButtonBU();
+		Assert.False(input.Using2DCam);
+
+		gui.ShowModel((GameObject)Resources.Load("Prefabs/TutorialSlide1", typeof(GameObject)));
+		gui.HideLabel();
+		gui.MessageBox("Next");
+		Engine.Frame();
+		Assert.Equal(0, gui.ContentCentre.childCount);
+		gui.MiddleButtonBU();
+
+		try
+		{
+			input.Use2DCamera();
+			gui.MessageBox("Over a 2D view");
+			gui.MiddleButtonBU();
+			Assert.True(input.Using2DCam);
+		}
+		finally
+		{
+			input.Use3DCamera();
+		}
+	}
+
+	[Fact]
 	public void ATouchWithinAFifthOfASecondOfACameraSwitchReachesNothing()
 	{
 		InProcess.Load("MainMenu");
