@@ -12,6 +12,9 @@ public class MultiplayerBtnScript : RayCastGUIButtonScript
 	
 	public override void BU()
 	{
+		if (disabled)
+			return;
+		
 		base.BU();
 		
 		GooglePlayServiceManagerScript.INSTANCE.StartMultiplayer();

@@ -12,6 +12,9 @@ public class ToTopBtnScript : RayCastGUIButtonScript
 	
 	public override void BU()
 	{
+		if (disabled)
+			return;
+		
 		base.BU();
 		
 		MainMenuScript.INSTANCE.GoTopMenu();

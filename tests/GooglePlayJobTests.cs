@@ -35,6 +35,21 @@ public class GooglePlayJobTests
 	}
 
 	[Fact]
+	public void WhileSigningInTheDisabledMultiplayerAndBackButtonsDoNothing()
+	{
+		using (var game = new GameProcess(GameProcess.Prefs()))
+		{
+			game.Show("wait 2.6", "tap TopToSecondButton", "wait 1", "tap MultiplayerButton", "wait 0.3", "tap MessageRightButton", "wait 0.25");
+			string signingIn = game.Show("tap MultiplayerButton", "tap SecondToTopButton");
+			Assert.Contains("sprite MultiplayerButtonDisabled", signingIn);
+			Assert.DoesNotContain("Use Google Play Service?", signingIn);
+			string signedIn = game.Show("wait 1");
+			Assert.Contains("text SurvivalButtonLabel", signedIn);
+			Assert.Contains("sprite MultiplayerButtonUp", signedIn);
+		}
+	}
+
+	[Fact]
 	public void OptedInItSignsInByItselfAndTheAchievementsShowTheRubAndTheFiftiethEncore()
 	{
 		using (var game = new GameProcess(GameProcess.Prefs("UseGooglePlay\ti\t2", "Encored\ti\t49")))
