@@ -238,6 +238,8 @@ public class GeneralNetworkManagerScript : MonoBehaviour {
 		if(allClientsUString.ContainsKey(syncedID))
 		{
 			WaitingForOthers = false;
+			// Its number goes too, so it no longer counts toward the room's minimum size.
+			sortedClients.Remove(((GeneralNetClient)allClientsUString[syncedID]).UID);
 			allClientsUString.Remove(syncedID);
 			return true;
 		}

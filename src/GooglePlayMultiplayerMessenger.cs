@@ -255,8 +255,8 @@ public class GooglePlayMultiplayerMessenger {
 			new byte[] {System.BitConverter.GetBytes(id)[0]},
 			EncodeVector3(new Vector3(pos.x,pos.y, scale))
 		);
-		// Positions and spawns go unreliable (false) since they are sent often and a lost one is
-		// superseded; state changes go reliable.
+		// Positions go unreliable (false) since they are sent often and a lost one is superseded;
+		// spawns and state changes go reliable.
 		GooglePlayServiceManagerScript.INSTANCE.OnRealTimeMessageSend(message, false, sendTo);
 	}
 	
@@ -278,7 +278,7 @@ public class GooglePlayMultiplayerMessenger {
 			System.BitConverter.GetBytes (pos.y),
 			System.BitConverter.GetBytes (typeNids)
 		);
-		GooglePlayServiceManagerScript.INSTANCE.OnRealTimeMessageSend(message, false, sendTo);
+		GooglePlayServiceManagerScript.INSTANCE.OnRealTimeMessageSend(message, true, sendTo);
 	}
 	
 	

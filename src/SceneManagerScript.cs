@@ -492,7 +492,7 @@ public class SceneManagerScript : MonoBehaviour
                 //host check for win
                 bool haveWon = true;
                 // The host declares a win only when exactly one character is still standing; with
-                // none standing winScript stays null and haveWon stays true.
+                // none standing nobody wins, and the game ends with -1, no player's number.
                 CharacterScript winScript = null;
                 foreach (CharacterScript cs in this.Characters)
                 {
@@ -510,8 +510,9 @@ public class SceneManagerScript : MonoBehaviour
                 }
                 if (haveWon)
                 {
-                    GooglePlayMultiplayerMessenger.SyncGameOver(winScript.Owner.UID);
-                    GameLose(winScript.Owner.UID);
+                    int winnerUID = winScript != null ? winScript.Owner.UID : -1;
+                    GooglePlayMultiplayerMessenger.SyncGameOver(winnerUID);
+                    GameLose(winnerUID);
                 }
             }
         }

@@ -127,16 +127,23 @@ public class OnlineTests
 			return GeneralNetworkManagerScript.INSTANCE.GetClients().Select(c => c.UID).ToArray();
 		}
 
-		[Fact]
-		public void TheHostTakesZeroOthersTakeUniqueNumbersUpTo255NumbersForUnknownIdsAreDroppedAndReadinessIsCheckedAndReset()
+		/// <summary>In the menu, the game hosts a room that it alone has joined: its number is 0.</summary>
+		static GeneralNetworkManagerScript HostAlone()
 		{
 			InProcess.Load("MainMenu");
 			GeneralNetworkManagerScript net = GeneralNetworkManagerScript.INSTANCE;
+			net.SetupServer();
+			net.SetUpOwnClient("host");
+			net.AddClient("host");
+			return net;
+		}
+
+		[Fact]
+		public void TheHostTakesZeroOthersTakeUniqueNumbersUpTo255NumbersForUnknownIdsAreDroppedAndReadinessIsCheckedAndReset()
+		{
+			GeneralNetworkManagerScript net = HostAlone();
 			try
 			{
-				net.SetupServer();
-				net.SetUpOwnClient("host");
-				net.AddClient("host");
 				// On a worker, so that a numbering that cannot place all 255 others fails instead of spinning.
 				Assert.True(Task.Run(() => { for (int i = 1; i <= 255; i++) net.AddClient("guest" + i); }).Wait(10000));
 				Assert.Equal(Enumerable.Range(0, 256), Numbers());
@@ -151,6 +158,9 @@ public class OnlineTests
 				Assert.True(net.CheckAllReady());
 				net.ResetAllReady();
 				Assert.False(net.CheckAllReady());
+				// A participant who leaves takes its number along: the room counts one fewer.
+				Assert.True(net.RemoveClient("guest7"));
+				Assert.Equal(255, Numbers().Length);
 
 				// A client numbers nobody; the host's numbers reach it as header 0, the id's length, the id, the number.
 				net.SetupClient();
@@ -163,6 +173,26 @@ public class OnlineTests
 				Msg.RecieveMessage(Uid("stranger", 7));
 				Assert.Equal(new[] { 0, 42 }, Numbers());
 				Assert.Equal(42, net.LocalUID);
+			}
+			finally
+			{
+				net.Disconnect();
+			}
+		}
+
+		[Fact]
+		public void AHostWhoseTomatoIsLostWithNoneStandingLosesTheRound()
+		{
+			GeneralNetworkManagerScript net = HostAlone();
+			try
+			{
+				InProcess.Load("Survival");
+				SceneManagerScript scene = SceneManagerScript.INSTANCE;
+				FramesUntil(() => scene.State == SceneManagerScript.SceneStateE.Play);
+				((CharacterScript)scene.Characters[0]).Trans.position = Vector3.zero;
+				FramesUntil(() => scene.State != SceneManagerScript.SceneStateE.Play);
+				Assert.Equal(SceneManagerScript.SceneStateE.LosingOnStage, scene.State);
+				Assert.Equal("You Lost", scene.GetComponentInChildren<ScoreBoardScript>().Line3.text);
 			}
 			finally
 			{
