@@ -46,7 +46,7 @@ public class TObjEggplantScript : TObjectScript
 			// The direction is reversed so it points away from the character, then flipped back
 			// toward it unless PullMode is false.
 			dir = -(dir.normalized);
-			if (chara.PullMode == false)
+			if (chara.PullMode)
 			{
 				dir = -dir;
 			}

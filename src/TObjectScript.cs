@@ -154,6 +154,9 @@ public class TObjectScript : MonoBehaviour
 	}
 	public void Die(bool instant)
 	{
+		// An object already dying is not counted or splashed again.
+		if(State == ObjectStatesE.Deactivating)
+			return;
 		State = ObjectStatesE.Deactivating;
 		// The manager is told at once, even when deactivation is deferred to a later Update.
 		TObjectManagerScript.INSTANCE.TObjectDestroyed((int)Type);

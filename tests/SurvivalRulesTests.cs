@@ -102,6 +102,10 @@ public class SurvivalRulesTests
 		Assert.Equal(TObjectScript.ObjectStatesE.Active, full.State);
 		pool[5].Die(true);
 		Assert.Same(pool[5], manager.PoolTomato());
+		int counted = manager.CurCounts[(int)T.Tomato];
+		pool[6].Die(false);
+		pool[6].Die(false);
+		Assert.Equal(counted - 1, manager.CurCounts[(int)T.Tomato]);
 
 		scene.RestartGame();
 		Play(scene);
@@ -115,6 +119,19 @@ public class SurvivalRulesTests
 			Assert.InRange(p.z, -12.001f, 12.001f);
 			Assert.True(Math.Abs(Math.Abs(p.x) - 21) < 0.001f || Math.Abs(Math.Abs(p.z) - 12) < 0.001f, "off the border: " + p);
 		}
+	}
+
+	[Fact]
+	public void AnEggplantIsPulledTowardAPullingTomato()
+	{
+		SceneManagerScript scene = Round();
+		var eggplant = (TObjectScript)UnityEngine.Object.Instantiate(Resources.Load("SpawnObjects/TObjects/Eggplant", typeof(TObjectScript)));
+		eggplant.Spawn(new Vector3(10, 0, 0));
+		Play(scene);
+		float before = Vector3.Distance(eggplant.Trans.position, scene.Player.Trans.position);
+		InProcess.Frames(0.3f);
+		Assert.Equal(State.Play, scene.State);
+		Assert.True(Vector3.Distance(eggplant.Trans.position, scene.Player.Trans.position) < before - 1, "not pulled: " + eggplant.Trans.position);
 	}
 
 	[Fact]
