@@ -29,8 +29,8 @@ public class GoogleAdMobBannerScript : MonoBehaviour {
 		INSTANCE = this;
 		DontDestroyOnLoad(this.gameObject);
 		
-		// The Android unit ID is always used; IPhoneAdID is not read here.
-		adUnitId = AndroidAdID;
+		// An iPhone asks with its own unit ID, every other device with the Android one.
+		adUnitId = Application.platform == RuntimePlatform.IPhonePlayer ? IPhoneAdID : AndroidAdID;
 		bannerView = new BannerView(adUnitId, AdSize.Banner, AdPos);
 		AdRequest request = null;
 		

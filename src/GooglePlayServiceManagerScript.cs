@@ -174,6 +174,8 @@ public class GooglePlayServiceManagerScript : MonoBehaviour, RealTimeMultiplayer
 			if(!Social.localUser.authenticated && Social.Active is PlayGamesPlatform && !((PlayGamesPlatform)Social.Active).IsAuthenticated()) {
 				Authenticate("");
 			}
+		} else {
+			State = ServiceState.EnabledNotConnected;
 		}
 
 		PlayerPrefs.Save();

@@ -29,6 +29,7 @@ public class LightAreaScript : MonoBehaviour {
 	protected Transform lightTrans;
 	
 	protected Transform startTrans;
+	protected Transform returnStartTrans;
 	protected float startAngle;
 	protected Transform endTrans;
 	protected float endAngle;
@@ -219,7 +220,12 @@ public class LightAreaScript : MonoBehaviour {
 			lightTrans.rotation = endTrans.rotation;
 		moveLight = true;
 		curTimer = 0;
-		this.startTrans = lightTrans;
+		// The return starts from a copy of the light's pose, as the light itself moves meanwhile.
+		if(returnStartTrans == null)
+			returnStartTrans = new GameObject("_lightReturnStart").transform;
+		returnStartTrans.position = lightTrans.position;
+		returnStartTrans.rotation = lightTrans.rotation;
+		this.startTrans = returnStartTrans;
 		this.endTrans = lightInitPosTrans;
 		this.startAngle = SpotLight.spotAngle;
 		this.endAngle = initSpotAngle;

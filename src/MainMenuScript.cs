@@ -171,6 +171,7 @@ public class MainMenuScript : MonoBehaviour
 			// timer runs out.
 			if (this.cryTimer <= 0)
 			{
+				this.tomatoMat.mainTexture = this.tomatoTex;
 				this.TomatoCheerUp();
 			}
 		}
