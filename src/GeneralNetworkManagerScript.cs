@@ -94,22 +94,22 @@ public class GeneralNetworkManagerScript : MonoBehaviour {
 				bool SyncComplete = true;
 				
 				//Tell CLIENTS about unknown PLAYERS
-				foreach (GeneralNetClient client0 in allClientsUString.Values)
+				foreach (GeneralNetClient client in allClientsUString.Values)
 				{
 					// The host's own entry needs no ready message.
-					if (client0.UID == ownUID)
+					if (client.UID == ownUID)
 						continue;
-					if(!client0.Ready)
+					if(!client.Ready)
 					{
 						SyncComplete = false;
 						// An unready client is resent every known ID-to-number pairing, since an
 						// earlier reliable send may have arrived before it knew those players.
-						foreach(GeneralNetClient uidString in allClientsUString.Values)
+						foreach(GeneralNetClient known in allClientsUString.Values)
 						{
 							GooglePlayMultiplayerMessenger.SyncUIDFromIDString(
-								uidString.UIDString,
-								uidString.UID,
-								client0.UIDString);
+								known.UIDString,
+								known.UID,
+								client.UIDString);
 						}
 					}
 				}
@@ -126,12 +126,12 @@ public class GeneralNetworkManagerScript : MonoBehaviour {
 			{
 				
 				bool SyncComplete = true;
-				foreach (GeneralNetClient client1 in allClientsUString.Values)
+				foreach (GeneralNetClient client in allClientsUString.Values)
 				{
 					// A client is ready only when every known participant, itself included, has a
 					// number; it then reports once, and WaitingForOthers stops repeats until the
 					// roster changes.
-					if (client1.UID <= -1)
+					if (client.UID <= -1)
 					{
 						SyncComplete = false;
 						break;
@@ -216,11 +216,11 @@ public class GeneralNetworkManagerScript : MonoBehaviour {
 		}
 		else
 		{
-			foreach (GeneralNetClient client1 in sortedClients.Values)
+			foreach (GeneralNetClient numbered in sortedClients.Values)
 			{
 				// Tell the newcomer the numbers of everyone already numbered before announcing its
 				// own.
-				GooglePlayMultiplayerMessenger.SyncUIDFromIDString(client1.UIDString,client1.UID,syncedID);
+				GooglePlayMultiplayerMessenger.SyncUIDFromIDString(numbered.UIDString,numbered.UID,syncedID);
 			}
 			// Numbers are 1-255 because only the low byte goes on the wire; the loop rerolls on
 			// collision, so more than 255 players would never end.

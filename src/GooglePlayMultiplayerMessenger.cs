@@ -179,8 +179,8 @@ public class GooglePlayMultiplayerMessenger {
 			return;
 		float x = GetFloat(message, ref head);
 		float y = GetFloat(message, ref head);
-		int tNid = GetInt32(message, ref head);
-		TObjectManagerScript.INSTANCE.NetSpawnTomato(new Vector2(x,y),tNid);
+		int type = GetInt32(message, ref head);
+		TObjectManagerScript.INSTANCE.NetSpawnTomato(new Vector2(x,y),type);
 	}
 	
 	// SEND Functions
@@ -270,13 +270,13 @@ public class GooglePlayMultiplayerMessenger {
 		GooglePlayServiceManagerScript.INSTANCE.OnRealTimeMessageSend(message, false, sendTo);
 	}
 	
-	public static void SyncSpawnTomato(Vector2 pos, int typeNids, string sendTo = "")
+	public static void SyncSpawnTomato(Vector2 pos, int type, string sendTo = "")
 	{
 		byte[] message = mergeBytes(
 			new byte[] {EncodeHeader(MessageHeader.SyncSpawnTomato)},
 			System.BitConverter.GetBytes (pos.x),
 			System.BitConverter.GetBytes (pos.y),
-			System.BitConverter.GetBytes (typeNids)
+			System.BitConverter.GetBytes (type)
 		);
 		GooglePlayServiceManagerScript.INSTANCE.OnRealTimeMessageSend(message, true, sendTo);
 	}

@@ -415,10 +415,10 @@ public class SceneManagerScript : MonoBehaviour
     }
 
     /// <summary>
-    /// condition is the UID of the winner in networked games; offline it carries the single-player
+    /// winnerUID is the UID of the winner in networked games; offline it carries the single-player
     /// UID and is not read.
     /// </summary>
-    public void GameLose(int condition)
+    public void GameLose(int winnerUID)
     {
         this.State = SceneStateE.LosingOnStage;
         this.curTimer = 0;
@@ -459,7 +459,7 @@ public class SceneManagerScript : MonoBehaviour
             this.scoreBoard.SetText(ScoreBoardScript.ScoreBoardTextE.Title, "Show's Over");
             this.scoreBoard.SetText(ScoreBoardScript.ScoreBoardTextE.Line1, string.Empty);
             this.scoreBoard.SetText(ScoreBoardScript.ScoreBoardTextE.Line2, "Time: " + GameTime.ToString("0"));
-            if (GeneralNetworkManagerScript.INSTANCE.LocalUID == condition)
+            if (GeneralNetworkManagerScript.INSTANCE.LocalUID == winnerUID)
                 this.scoreBoard.SetText(ScoreBoardScript.ScoreBoardTextE.Line3, "You Win");
             else
                 this.scoreBoard.SetText(ScoreBoardScript.ScoreBoardTextE.Line3, "You Lost");
