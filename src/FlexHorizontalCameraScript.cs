@@ -21,7 +21,7 @@ public class FlexHorizontalCameraScript : MonoBehaviour {
 	public bool UseOrthographic = true;
 	
 	void Awake () {
-		float curRatio = (float)Screen.width / (float)Screen.height;
+		float curRatio = (float)Screen.width / Screen.height;
 		
 		float smallSize = GetRatio(SmallestRatio);
 		

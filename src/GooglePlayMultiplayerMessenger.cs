@@ -83,7 +83,7 @@ public class GooglePlayMultiplayerMessenger {
 		// Sent as ASCII but read as UTF-8; the two agree only for ASCII ID strings.
 		string IDString = GetString(message,ref head);
 		// The number is one unsigned byte, so 0-255.
-		int uid = (int) message[head];
+		int uid = message[head];
 		GeneralNetworkManagerScript.INSTANCE.SetUID(IDString, uid);
 	}	
 	public static void ApplySyncReady(byte[] message)
@@ -91,7 +91,7 @@ public class GooglePlayMultiplayerMessenger {
 		if (!hasBytes(message, 1, 1))
 			return;
 		// Layout: header, 1 byte player number.
-		int uid = (int) message[1];
+		int uid = message[1];
 		GeneralNetworkManagerScript.INSTANCE.ClientReady(uid);
 	}
 	public static void ApplySyncLoadScene(byte[] message)
@@ -114,7 +114,7 @@ public class GooglePlayMultiplayerMessenger {
 	{
 		if (!hasBytes(message, 1, 1))
 			return;
-		int uid = (int) message[1];
+		int uid = message[1];
 		SceneManagerScript.INSTANCE.GameLose(uid);
 	}
 	
@@ -127,7 +127,7 @@ public class GooglePlayMultiplayerMessenger {
 	{
 		if (!hasBytes(message, 1, 1))
 			return;
-		int uid = (int) message[1];
+		int uid = message[1];
 		
 		GeneralNetClient client = findClient(uid);
 		if (client == null)
@@ -145,7 +145,7 @@ public class GooglePlayMultiplayerMessenger {
 		// Layout: header, 1 byte player number, then three floats (x, y, scale), 14 bytes in all.
 		if (!hasBytes(message, head, 1 + 3 * sizeof(float)))
 			return;
-		int uid = (int) message[1];
+		int uid = message[1];
 		head = 2;
 		Vector3 value = GetVector3(message,ref head);
 		GeneralNetClient client = findClient(uid);
@@ -161,7 +161,7 @@ public class GooglePlayMultiplayerMessenger {
 	{
 		if (!hasBytes(message, 1, 1 + 3 * sizeof(float)))
 			return;
-		int uid = (int) message[1];
+		int uid = message[1];
 		
 		
 		// Floats start at offset 2, after header and player byte.

@@ -186,7 +186,7 @@ public class MainMenuScript : MonoBehaviour
 				// add hand
 				if (this.happyTimer <= 0 && this.pat)
 				{
-					this.HandObj.SetActive(true);;
+					this.HandObj.SetActive(true);
 				}
 			}
 			else if (!this.pat && this.headRubbing < 0)

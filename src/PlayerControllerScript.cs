@@ -23,7 +23,7 @@ public class PlayerControllerScript : MonoBehaviour
 		
 		GameManager gm = GameManager.GetInstance();
 		Vector3 acc = new Vector3(Input.acceleration.x - gm.Offset.x, 0f, Input.acceleration.y - gm.Offset.y);
-		float accMag = Mathf.Min(1f, acc.magnitude * 7f * ((float)gm.ControlSensitivity / 5f));
+		float accMag = Mathf.Min(1f, acc.magnitude * 7f * (gm.ControlSensitivity / 5f));
 		Vector3 pos = MyChar.Trans.position + acc * Speed * accMag * Time.deltaTime;
 		
 		// The area's y runs along negative z, as LightAreaScript reads it.

@@ -42,7 +42,7 @@ public class SpriteAnimatorScript : MonoBehaviour {
 				cumulativeStartPoints[i] = cumulativeStartPoints[i-1] + AnimationFrameLength[i-1];
 		}
 		// One cell in UV units: a ratio of 4 gives 0.25.
-		gridSpace = 1f/(float)FrameTextureRatio;
+		gridSpace = 1f/FrameTextureRatio;
 	}
 
 	protected void Start() {

@@ -171,13 +171,12 @@ public class TObjectManagerScript : MonoBehaviour
 
     public TObjectScript PoolEggplant()
     {
-        int num = _eggplantPoolSize;
         int failedTimes = 0;
 
-        lastIndex[(int)TObjectScript.TObjectTypeE.Eggplant] = (this.lastIndex[(int)TObjectScript.TObjectTypeE.Eggplant] + 1) % num;
+        lastIndex[(int)TObjectScript.TObjectTypeE.Eggplant] = (this.lastIndex[(int)TObjectScript.TObjectTypeE.Eggplant] + 1) % _eggplantPoolSize;
         while (this.eggplantPool[this.lastIndex[(int)TObjectScript.TObjectTypeE.Eggplant]].State == TObjectScript.ObjectStatesE.Active)
         {
-            this.lastIndex[(int)TObjectScript.TObjectTypeE.Eggplant] = (this.lastIndex[(int)TObjectScript.TObjectTypeE.Eggplant] + 1) % num;
+            this.lastIndex[(int)TObjectScript.TObjectTypeE.Eggplant] = (this.lastIndex[(int)TObjectScript.TObjectTypeE.Eggplant] + 1) % _eggplantPoolSize;
             failedTimes++;
             if (failedTimes >= _eggplantPoolSize)
             {

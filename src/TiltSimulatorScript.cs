@@ -46,7 +46,7 @@ public class TiltSimulatorScript : MonoBehaviour {
 
 		// The speed factor caps at 1. At sensitivity 5, a deviation of about 0.14 already gives
 		// full speed.
-		float accMag = Mathf.Min(1f,Acc.magnitude*7f*((float)GameManager.GetInstance().ControlSensitivity/5f));
+		float accMag = Mathf.Min(1f,Acc.magnitude*7f*(GameManager.GetInstance().ControlSensitivity/5f));
 		Vector3 newPos = tiltChara.localPosition + Acc*moveSpd*accMag*Time.deltaTime;
 
 		// Clamped to ±1.3 on x and ±0.8 on z in the phone's local space.

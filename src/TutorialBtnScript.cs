@@ -12,12 +12,12 @@ public class TutorialBtnScript : RayCastGUIButtonScript
 	{
 		base.BU();
 		
-		BasicGUIManagerScript.INSTANCE.ShowModel(this.TutorialSlide1, base.gameObject, "MsgResponse1", string.Empty, "Next", string.Empty, 12.5f);
+		BasicGUIManagerScript.INSTANCE.ShowModel(this.TutorialSlide1, gameObject, "MsgResponse1", string.Empty, "Next", string.Empty, 12.5f);
 	}
 	
 	public void MsgResponse1(int resp)
 	{
-		BasicGUIManagerScript.INSTANCE.ShowModel(this.TutorialSlide2, base.gameObject, "MsgResponse2", string.Empty, "Close", string.Empty, 12.5f);
+		BasicGUIManagerScript.INSTANCE.ShowModel(this.TutorialSlide2, gameObject, "MsgResponse2", string.Empty, "Close", string.Empty, 12.5f);
 	}	
 	
 	/// <summary>
