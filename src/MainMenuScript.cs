@@ -252,9 +252,9 @@ public class MainMenuScript : MonoBehaviour
 		case MenuState.Init:
 			// 기다리기
 			this.curTimer += Time.deltaTime;
-			// Always true since curTimer only grows, so Init leaves on its first frame and lights
-			// spotlight 0.
-			if (this.curTimer >= 0.0f)
+			// Always true since _initTime is zero and curTimer only grows, so Init leaves on its
+			// first frame and lights spotlight 0.
+			if (this.curTimer >= _initTime)
 			{
 				this.state = MenuState.Top;
 				this.curLight = 0;

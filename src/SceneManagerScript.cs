@@ -312,9 +312,9 @@ public class SceneManagerScript : MonoBehaviour
                 this.cameraTrans.position = Vector3.Lerp(this.cameraTrans.position, this.CamEndPos.position, this.LastDeltaTime * 4f);
                 this.cameraTrans.forward = Vector3.Lerp(this.cameraTrans.forward, this.CamEndPos.forward, this.LastDeltaTime * 4f);
                 this.cam.orthographicSize = Mathf.Lerp(this.cam.orthographicSize, this.camEndScale, LastDeltaTime * 4f);
-                // After one second the camera is snapped to the end pose, since the lerp alone
+                // After _lostMoveDelay the camera is snapped to the end pose, since the lerp alone
                 // would never land exactly.
-                if (this.curTimer >= 1f)
+                if (this.curTimer >= _lostMoveDelay)
                 {
                     this.cameraTrans.position = this.CamEndPos.position;
                     this.cameraTrans.forward = this.CamEndPos.forward;
