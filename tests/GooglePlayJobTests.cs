@@ -2,7 +2,7 @@ using System.IO;
 using Xunit;
 
 /// <summary>
-/// Job 10: Google Play opt in or out, sign-in, leaderboard and achievements, through the program.
+/// Google Play opt in or out, sign-in, leaderboard and achievements, through the program.
 /// </summary>
 public class GooglePlayJobTests
 {

@@ -3,7 +3,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// Jobs 2 to 7: the main menu, run by taps through the program.
+/// The main menu, run by taps through the program.
 /// </summary>
 public class MenuJobTests
 {

@@ -33,7 +33,7 @@ sealed class RoomServer : IDisposable
 }
 
 /// <summary>
-/// Job 11: two players meet in a room of the room server and play each other.
+/// Two players meet in a room of the room server and play each other.
 /// </summary>
 public class OnlineTests
 {

@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
-/// Jobs 8, 9 and 12: a survival round played through the program, and what follows it.
+/// A survival round played through the program, and what follows it.
 /// </summary>
 public class SurvivalJobTests
 {
